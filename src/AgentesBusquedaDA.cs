@@ -68,6 +68,33 @@ namespace Busqueda_Avanzada
 
 
         /// <summary>
+        /// Adds a supplier (role 5) and returns its Generadorid. Errors reach the caller, which
+        /// shows them.
+        /// </summary>
+        public static decimal InsertProveedor(string Nombre, string Documento_Numero)
+        {
+            using (SqlConnection sqlcon = new SqlConnection(Configuracion.ConnectionString))
+            {
+                using (SqlCommand cmd = new SqlCommand())
+                {
+                    sqlcon.Open();
+
+                    cmd.Connection = sqlcon;
+                    cmd.CommandType = CommandType.StoredProcedure;
+                    cmd.CommandText = "sp_InsertProveedor";
+                    cmd.CommandTimeout = 20;
+                    cmd.Parameters.AddWithValue("@Nombre", Nombre);
+                    cmd.Parameters.AddWithValue("@Documento_Numero", Documento_Numero);
+                    SqlParameter returnVal = cmd.Parameters.Add("@Return", SqlDbType.Int);
+                    returnVal.Direction = ParameterDirection.ReturnValue;
+                    cmd.ExecuteNonQuery();
+
+                    return Convert.ToDecimal(returnVal.Value);
+                }
+            }
+        }
+
+        /// <summary>
         /// Maps one row; a column holding DBNull leaves the property at its default value, but a
         /// column missing from the result set throws.
         /// </summary>

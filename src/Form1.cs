@@ -294,7 +294,7 @@ namespace Busqueda_Avanzada
                                 }
 
                                 System.Data.DataTable dtCarpetas = new System.Data.DataTable();
-                                dtCarpetas = DatosPersonalizadosDA.getCarpetas(Convert.ToInt16(xEmpresa), cuitImporIExpo, fechaDesde);
+                                dtCarpetas = DatosPersonalizadosDA.getCarpetas(Convert.ToInt16(xEmpresa), cuitImporIExpo, null);
                                 LlenarDatosCarpeta(dtCarpetas);
                             }
                         }
@@ -1334,7 +1334,7 @@ namespace Busqueda_Avanzada
                         // Entries without a name are skipped and not counted.
                         if (Item.Nombre != null && !existe)
                         {
-                            DatosPersonalizadosDA.CrearClienteLocalDeS4(pEmpresaSeleccionada, Item.Nombre, Item.CUIT, Item.Domicilio, Item.CodigoPostal, Item.Localidad, Item.Telefono);
+                            DatosPersonalizadosDA.CrearClienteLocalDeS4(pEmpresaSeleccionada, Item.Nombre, Item.CUIT, Item.Domicilio, Item.Localidad, Item.CodigoPostal, Item.Telefono);
                             ClientesCargados++;
                         }
                     }
@@ -2031,7 +2031,7 @@ namespace Busqueda_Avanzada
                         {
                             case "FACTURA A":
                             case "FACTURA B":
-                            case "FACTURAS C":
+                            case "FACTURA C":
                                 e.Appearance.Font = new Font(e.Column.AppearanceCell.Font, FontStyle.Bold);
                                 e.Appearance.BackColor = Color.AliceBlue;
                                 break;

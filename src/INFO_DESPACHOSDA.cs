@@ -277,7 +277,7 @@ namespace Busqueda_Avanzada
         /// <param name="despacho"></param>
         /// <param name="BdConta"></param>
         /// <returns>valor devuelto por el procedimiento si no es positivo; -1: error o valor positivo</returns>
-        public static int InsertarDespachoPostMariaDescargado(Busqueda_Avanzada.ADUANA_PostMaria.DTO_Caratula despachoPostMaria, string BdConta)
+        public static int InsertarDespachoPostMariaDescargado(Busqueda_Avanzada.DTO_Caratula despachoPostMaria, string BdConta)
         {
             try
             {

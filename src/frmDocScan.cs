@@ -201,7 +201,7 @@ namespace Busqueda_Avanzada
         private void CargarCuentaContable()
         {
             // pEmpresaSeleccionada must hold an integer. The constructor throws otherwise.
-            List<Cuentas> _di = CuentasDA.Cuentas_Buscador(Convert.ToInt32(pEmpresaSeleccionada), 0);
+            List<Cuentas> _di = CuentasDA.Cuentas_Buscador_Arbol(Convert.ToInt32(pEmpresaSeleccionada), 0);
             listCuentasContables = _di;
             if (_di != null)
             {
