@@ -195,7 +195,6 @@ namespace Busqueda_Avanzada
             this.simpleButton2.Click += new System.EventHandler(this.simpleButton2_Click_2);
             this.simpleButton3 = new DevExpress.XtraEditors.SimpleButton();
             this.simpleButton3.Anchor = (System.Windows.Forms.AnchorStyles)(AnchorStyles.Right | AnchorStyles.Top);
-            this.simpleButton3.Enabled = false;
             this.simpleButton3.Location = new System.Drawing.Point(806, 2);
             this.simpleButton3.Name = "simpleButton3";
             this.simpleButton3.Size = new System.Drawing.Size(182, 23);

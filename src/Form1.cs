@@ -2191,12 +2191,11 @@ namespace Busqueda_Avanzada
         }
 
         /// <summary>
-        /// The child form receives this form, through which it can call ObtenerTokenApi and read
-        /// BdContable. The button starts disabled in the designer.
+        /// Opens the invoice-reading screen for the selected company.
         /// </summary>
         private void simpleButton3_Click(object sender, EventArgs e)
         {
-            frmDocAi fs4 = new frmDocAi(this);
+            frmDocScan fs4 = new frmDocScan(pEmpresaSeleccionada);
             fs4.Show();
         }
 

@@ -9,7 +9,7 @@ BUSQUEDA_ROOT=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
 BUSQUEDA_RUN=${BUSQUEDA_RUN:-/tmp/busqueda}
 TDS_PORT=${TDS_PORT:-14330}
 WEB_DATA=${WEB_DATA:-$BUSQUEDA_ROOT/stubs/WebServicesStandIn/example-data.json}
-export PGHOST=$BUSQUEDA_RUN PGPORT=${PGPORT:-55432} PGUSER=busqueda PGDATABASE=contable
+export PGHOST=$BUSQUEDA_RUN PGPORT=${PGPORT:-55432} PGUSER=busqueda PGDATABASE=${BUSQUEDA_DB:-contable}
 export BUSQUEDA_CS="Data Source=127.0.0.1,$TDS_PORT;Initial Catalog=AlphaContable;User ID=sa;Password=sa"
 export DESPACHOS_URL=${DESPACHOS_URL:-https://localhost}
 export MONO_IOMAP=all
@@ -35,8 +35,25 @@ busqueda_start_services() {
     fi
     if ! (exec 3<>"/dev/tcp/127.0.0.1/$TDS_PORT") 2>/dev/null; then
         nohup dotnet "$BUSQUEDA_ROOT/stubs/SqlServerStandIn/bin/Release/net10.0/SqlServerStandIn.dll" "$TDS_PORT" \
-            "Host=$PGHOST;Port=$PGPORT;Database=$PGDATABASE;Username=$PGUSER" >"$BUSQUEDA_RUN/tds.log" 2>&1 &
-        echo $! >"$BUSQUEDA_RUN/tds.pid"
+            "Host=$PGHOST;Port=$PGPORT;Database=$PGDATABASE;Username=$PGUSER" >"$BUSQUEDA_RUN/tds-$TDS_PORT.log" 2>&1 &
+        echo $! >"$BUSQUEDA_RUN/tds-$TDS_PORT.pid"
         for _ in $(seq 50); do (exec 3<>"/dev/tcp/127.0.0.1/$TDS_PORT") 2>/dev/null && break; sleep 0.2; done
     fi
+}
+
+# Points the program's host names at this machine, trusts the local certificate in Mono and sets
+# BUSQUEDA_WEB_PFX (root only: /etc/hosts and port 443).
+busqueda_https_setup() {
+    export BUSQUEDA_WEB_PFX
+    BUSQUEDA_WEB_PFX=$(bash "$BUSQUEDA_ROOT/stubs/WebServicesStandIn/https-setup.sh" "$BUSQUEDA_RUN/certs" | tail -n 1)
+}
+
+# (Re)starts the web services stand-in on 443 with the data file $WEB_DATA.
+busqueda_start_web() {
+    busqueda_https_setup
+    if [ -f "$BUSQUEDA_RUN/web.pid" ]; then kill "$(cat "$BUSQUEDA_RUN/web.pid")" 2>/dev/null || true; sleep 0.5; fi
+    nohup dotnet "$BUSQUEDA_ROOT/stubs/WebServicesStandIn/bin/Release/net10.0/WebServicesStandIn.dll" "$WEB_DATA" \
+        --cert "$BUSQUEDA_WEB_PFX" >"$BUSQUEDA_RUN/web.log" 2>&1 &
+    echo $! >"$BUSQUEDA_RUN/web.pid"
+    for _ in $(seq 50); do (exec 3<>/dev/tcp/127.0.0.1/443) 2>/dev/null && break; sleep 0.2; done
 }

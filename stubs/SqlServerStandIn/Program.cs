@@ -288,7 +288,7 @@ sealed class Session
 
     void Fail(TdsWriter w, Exception e, byte doneToken, bool more)
     {
-        if (tx != null) txFailed = true;
+        if (tx != null && e is NpgsqlException) txFailed = true;     // PostgreSQL aborted the transaction
         int number = e is SqlError se ? se.Number : 50000;
         string message = e is PostgresException pe ? pe.MessageText : e.Message;
         w.Error(number, 16, message);
@@ -668,6 +668,7 @@ ORDER BY p.proname = lower(@name) DESC, p.oid LIMIT 1";
             case 17: return r.GetFieldValue<byte[]>(i);
         }
         object v = r.GetValue(i);
+        if (v is TimeOnly t) return t.ToString("HH:mm:ss.FFFFFFF", CultureInfo.InvariantCulture);
         if (v is Array a) return "{" + string.Join(",", a.Cast<object>().Select(x => Convert.ToString(x, CultureInfo.InvariantCulture))) + "}";
         return Convert.ToString(v, CultureInfo.InvariantCulture);
     }

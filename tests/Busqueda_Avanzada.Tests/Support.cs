@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -68,6 +69,45 @@ namespace Busqueda_Avanzada.Tests
         }
     }
 
+    /// <summary>What a user does on the grid: type in the find panel, click a cell, press Enter.</summary>
+    static class Usuario
+    {
+        public static void Buscar(DevExpress.XtraGrid.GridControl grid, string texto)
+        {
+            Host.Field<TextBox>(grid, "findText").Text = texto;
+            Host.Pump();
+        }
+
+        /// <summary>A real mouse click (xdotool) on the cell of that column in that visible row.</summary>
+        public static void ClickCelda(DevExpress.XtraGrid.GridControl grid, string columna, int fila)
+        {
+            DataGridView dgv = Host.Field<DataGridView>(grid, "Grid");
+            foreach (DataGridViewColumn col in dgv.Columns)
+            {
+                if (((DevExpress.XtraGrid.Columns.GridColumn)col.Tag).Name != columna) continue;
+                dgv.FirstDisplayedScrollingColumnIndex = col.Index;
+                Host.Pump();
+                System.Drawing.Rectangle r = dgv.GetCellDisplayRectangle(col.Index, fila, false);
+                System.Drawing.Point p = dgv.PointToScreen(new System.Drawing.Point(r.X + r.Width / 2, r.Y + r.Height / 2));
+                using (Process x = Process.Start(new ProcessStartInfo("xdotool", "mousemove " + p.X + " " + p.Y + " click 1") { UseShellExecute = false }))
+                    x.WaitForExit();
+                for (int i = 0; i < 20; i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(25);
+                }
+                return;
+            }
+            throw new ArgumentException("no column " + columna);
+        }
+
+        public static void Enter(Form form)
+        {
+            var args = new object[] { new Message(), Keys.Return };
+            form.GetType().GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, args);
+        }
+    }
+
     /// <summary>
     /// Answers every message box shown on the UI thread with Answer and records its text. A
     /// timer closes the box from inside its modal loop, so no box waits for a person.
@@ -80,9 +120,12 @@ namespace Busqueda_Avanzada.Tests
 
         public static void Start()
         {
+            // Drains what an earlier Application.Exit left queued, so no modal loop ends at once.
+            Host.Pump();
             Shown.Clear();
             Answer = DialogResult.Yes;
-            if (timer != null) return;
+            // A new timer on the thread of the test that starts it: each test may run on its own thread.
+            if (timer != null) timer.Dispose();
             timer = new Timer { Interval = 50 };
             timer.Tick += delegate
             {
@@ -152,6 +195,48 @@ namespace Busqueda_Avanzada.Tests
                 if (p.ExitCode != 0) throw new InvalidOperationException("psql: " + error);
                 return salida;
             }
+        }
+    }
+
+    /// <summary>
+    /// The web services stand-in on 443 (the port the program's addresses imply), started with a
+    /// data file the test writes; https-setup.sh has pointed the host names here.
+    /// </summary>
+    static class WebServices
+    {
+        static Process server;
+
+        public static void Start(string json)
+        {
+            Stop();
+            string datos = Path.Combine(Path.GetTempPath(), "busqueda-web-data.json");
+            File.WriteAllText(datos, json);
+            string dll = Path.Combine(Db.RepoRoot, "stubs", "WebServicesStandIn", "bin", "Release", "net10.0", "WebServicesStandIn.dll");
+            var info = new ProcessStartInfo("dotnet", "\"" + dll + "\" \"" + datos + "\" --cert \"" + Environment.GetEnvironmentVariable("BUSQUEDA_WEB_PFX") + "\"") { UseShellExecute = false };
+            info.EnvironmentVariables["Logging__LogLevel__Default"] = "Warning";
+            server = Process.Start(info);
+            for (int i = 0; i < 100; i++)
+            {
+                try
+                {
+                    using (new TcpClient("127.0.0.1", 443)) return;
+                }
+                catch (SocketException)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
+            }
+            throw new InvalidOperationException("the web services stand-in did not start");
+        }
+
+        public static void Stop()
+        {
+            if (server != null && !server.HasExited)
+            {
+                server.Kill();
+                server.WaitForExit();
+            }
+            server = null;
         }
     }
 }

@@ -67,6 +67,7 @@ namespace CrystalDecisions.Windows.Forms
         public CrystalReportViewer()
         {
             Controls.Add(text);
+            text.GotFocus += (s, e) => text.Select(0, 0);
         }
 
         public int ActiveViewIndex { get; set; }

@@ -1,12 +1,13 @@
 // Stand-in for DevExpress.XtraGrid (the UI suite is not available here): GridControl is a
-// UserControl holding a find panel, an auto filter row and a WinForms DataGridView that shows the
-// MainView. The view (GridView) binds the DataSource (a DataTable or a list) with one column per
-// field named "col" + field name, filters the rows (find panel, filter row, ActiveFilter
-// "[Field] = 'value'" criteria) and answers row handles, which are the indexes of the rows the
-// filters leave. Cell clicks raise GridControl.Click with the focused cell moved there first,
-// RowCellStyle colours the cells, button-editor columns show their glyph, memo columns wrap, and
-// ExportToXls/ExportToXlsx write the visible columns and rows with NPOI. Only the members the
-// program uses.
+// UserControl holding a find panel, an auto filter row, a WinForms DataGridView that shows the
+// MainView and a filter panel. The view (GridView) binds the DataSource (a DataTable or a list)
+// with one column per field named "col" + field name, filters the rows (find panel, filter row,
+// ActiveFilter "[Field] = 'value'" criteria, which the filter panel can turn off or clear) and
+// answers row handles, which are the indexes of the rows the filters leave. Cell clicks raise
+// GridControl.Click with the focused cell moved there first, RowCellStyle colours the cells,
+// button-editor columns show their glyph, memo columns wrap, ExportToXls/ExportToXlsx write the
+// visible columns and rows with NPOI and ExportToPdf writes them as text lines. Only the members
+// the program uses.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -43,8 +44,9 @@ namespace DevExpress.XtraGrid
         public const int InvalidRowHandle = int.MinValue;
 
         internal readonly DataGridView Grid;
-        readonly Panel findPanel, filterRow;
+        readonly Panel findPanel, filterRow, filterPanel;
         readonly TextBox findText;
+        readonly CheckBox filterEnabled;
         readonly Dictionary<GridColumn, TextBox> filterBoxes = new Dictionary<GridColumn, TextBox>();
         object dataSource;
         BaseView mainView;
@@ -71,7 +73,17 @@ namespace DevExpress.XtraGrid
             findText = new TextBox { Name = "FindText", Location = new Point(60, 10), Width = 320 };
             findPanel.Controls.Add(new Label { Text = "Buscar:", Location = new Point(8, 13), AutoSize = true });
             findPanel.Controls.Add(findText);
+            // The filter panel below the grid shows the ActiveFilter criteria: the check box turns
+            // them on and off, the button clears them.
+            filterPanel = new Panel { Name = "FilterPanel", Dock = DockStyle.Bottom, Height = 26, Visible = false };
+            filterEnabled = new CheckBox { Name = "FilterEnabled", Location = new Point(8, 3), AutoSize = true };
+            var clearFilter = new Button { Name = "ClearFilter", Text = "Quitar filtro", Dock = DockStyle.Right, Width = 100 };
+            filterPanel.Controls.Add(filterEnabled);
+            filterPanel.Controls.Add(clearFilter);
+            filterEnabled.CheckedChanged += (s, e) => { if (!syncing && View != null) View.ActiveFilterEnabled = filterEnabled.Checked; };
+            clearFilter.Click += (s, e) => View?.ActiveFilter.Clear();
             Controls.Add(Grid);
+            Controls.Add(filterPanel);
             Controls.Add(filterRow);
             Controls.Add(findPanel);
 
@@ -227,6 +239,9 @@ namespace DevExpress.XtraGrid
                         v.CellAppearance(h, cols[j])?.ApplyTo(Grid.Rows[i].Cells[j].Style);
                 }
                 SyncFocus();
+                filterPanel.Visible = v.ActiveFilter.Count > 0;
+                filterEnabled.Checked = v.ActiveFilterEnabled;
+                filterEnabled.Text = string.Join(" And ", v.ActiveFilter.Select(f => f.Filter.FilterString));
             }
             finally
             {
