@@ -20,13 +20,7 @@ namespace Busqueda_Avanzada.Tests
             Dialogs.Start();
         }
 
-        static GridView Vista(Form1 form) { return Host.Field<GridView>(form, "gridView1"); }
         static GridControl Grilla(Form1 form) { return Host.Field<GridControl>(form, "gridControl1"); }
-
-        static string[] Columna(GridView vista, string campo)
-        {
-            return Enumerable.Range(0, vista.RowCount).Select(i => Convert.ToString(vista.GetRowCellValue(i, vista.Columns[campo]))).ToArray();
-        }
 
         [Test]
         public void ClientesSeBuscanYAceptarGuardaElGeneradorid()
@@ -37,8 +31,8 @@ namespace Busqueda_Avanzada.Tests
             Host.Write("Entidad=clientes", "Empresa=1");
             using (Form1 form = Host.Open())
             {
-                GridView vista = Vista(form);
-                CollectionAssert.AreEquivalent(new[] { "Ferreteria Lopez", "Panaderia Sur" }, Columna(vista, "Nombre"));
+                GridView vista = Host.Vista(form);
+                CollectionAssert.AreEquivalent(new[] { "Ferreteria Lopez", "Panaderia Sur" }, Host.Columna(vista, "Nombre"));
                 Assert.IsFalse(vista.Columns["Generadorid"].Visible);
 
                 Usuario.Buscar(Grilla(form), "panad");
@@ -55,7 +49,7 @@ namespace Busqueda_Avanzada.Tests
             Host.Write("Entidad=Proveedores", "Empresa=1");
             using (Form1 form = Host.Open())
             {
-                CollectionAssert.AreEqual(new[] { "Proveedor Norte" }, Columna(Vista(form), "Nombre"));
+                CollectionAssert.AreEqual(new[] { "Proveedor Norte" }, Host.Columna(Host.Vista(form), "Nombre"));
                 Usuario.Enter(form);
                 Assert.AreEqual("22", Host.Read("Key"));
             }
@@ -69,8 +63,8 @@ namespace Busqueda_Avanzada.Tests
             Host.Write("Entidad=cuentas", "Empresa=1");
             using (Form1 form = Host.Open())
             {
-                GridView vista = Vista(form);
-                CollectionAssert.AreEqual(new[] { "Caja", "Bancos" }, Columna(vista, "CuentaNombre"));
+                GridView vista = Host.Vista(form);
+                CollectionAssert.AreEqual(new[] { "Caja", "Bancos" }, Host.Columna(vista, "CuentaNombre"));
                 vista.FocusedRowHandle = 1;
                 Usuario.Enter(form);
                 Assert.AreEqual("33", Host.Read("Key"));
@@ -85,8 +79,8 @@ namespace Busqueda_Avanzada.Tests
             Host.Write("Entidad=despacho_liquidaciones", "Empresa=1", "Key=24001IC04000001A");
             using (Form1 form = Host.Open())
             {
-                GridView vista = Vista(form);
-                CollectionAssert.AreEquivalent(new[] { "DIE", "TASA" }, Columna(vista, "LTAXABR"));
+                GridView vista = Host.Vista(form);
+                CollectionAssert.AreEquivalent(new[] { "DIE", "TASA" }, Host.Columna(vista, "LTAXABR"));
                 Assert.AreEqual("CONCEPTO", vista.Columns["LTAXABR"].Caption);
                 Assert.IsFalse(vista.Columns["NRO_LINEA"].Visible);
                 Assert.IsFalse(Host.Field<DevExpress.XtraEditors.SimpleButton>(form, "cmdAceptar").Visible);
@@ -103,8 +97,8 @@ namespace Busqueda_Avanzada.Tests
             Host.Write("Entidad=despachos", "Empresa=1", "Carpeta=IM-8");
             using (Form1 form = Host.Open())
             {
-                GridView vista = Vista(form);
-                CollectionAssert.AreEqual(new[] { "24001IC04000002B" }, Columna(vista, "DESPACHO"));
+                GridView vista = Host.Vista(form);
+                CollectionAssert.AreEqual(new[] { "24001IC04000002B" }, Host.Columna(vista, "DESPACHO"));
                 Assert.AreEqual("CARPETA", vista.Columns["IDENTIFICADOR_PROPIO"].Caption);
                 Usuario.Enter(form);
                 Assert.AreEqual("24001IC04000002B", Host.Read("Key"));
@@ -112,11 +106,11 @@ namespace Busqueda_Avanzada.Tests
             // A folder with a quote in its name: the criterion doubles it and still matches.
             Host.Write("Entidad=despachos", "Empresa=1", "Carpeta=IM'9");
             using (Form1 form = Host.Open())
-                CollectionAssert.AreEqual(new[] { "24001IC04000003C" }, Columna(Vista(form), "DESPACHO"));
+                CollectionAssert.AreEqual(new[] { "24001IC04000003C" }, Host.Columna(Host.Vista(form), "DESPACHO"));
             // Without a folder every operation is listed, newest first.
             Host.Write("Entidad=despachos", "Empresa=1");
             using (Form1 form = Host.Open())
-                CollectionAssert.AreEqual(new[] { "24001IC04000003C", "24001IC04000002B", "24001IC04000001A" }, Columna(Vista(form), "DESPACHO"));
+                CollectionAssert.AreEqual(new[] { "24001IC04000003C", "24001IC04000002B", "24001IC04000001A" }, Host.Columna(Host.Vista(form), "DESPACHO"));
         }
 
         [Test]
@@ -128,13 +122,13 @@ namespace Busqueda_Avanzada.Tests
             Host.Write("Entidad=carpetas", "Empresa=1");
             using (Form1 form = Host.Open())
             {
-                GridView vista = Vista(form);
+                GridView vista = Host.Vista(form);
                 // ValorizadosUnicamente goes without a value, so the procedure's default keeps
                 // the folder that has no movements too.
-                CollectionAssert.AreEquivalent(new[] { "IM-100", "IM-101" }, Columna(vista, "Carpeta"));
+                CollectionAssert.AreEquivalent(new[] { "IM-100", "IM-101" }, Host.Columna(vista, "Carpeta"));
                 Assert.AreEqual("Total Compras", vista.Columns["t_Compras"].Caption);
                 Assert.IsFalse(vista.Columns["Cuit"].Visible);
-                int fila = Array.IndexOf(Columna(vista, "Carpeta"), "IM-100");
+                int fila = Array.IndexOf(Host.Columna(vista, "Carpeta"), "IM-100");
                 Assert.AreEqual(150m, Convert.ToDecimal(vista.GetRowCellValue(fila, vista.Columns["t_Compras"])));
                 vista.FocusedRowHandle = fila;
                 Usuario.Enter(form);
@@ -171,8 +165,8 @@ namespace Busqueda_Avanzada.Tests
             Host.Write("Entidad=comprasafip", "Empresa=1");
             using (Form1 form = Host.Open())
             {
-                GridView vista = Vista(form);
-                CollectionAssert.AreEqual(new[] { "FACTURA A", "NOTA DE CREDITO A", "FACTURA B" }, Columna(vista, "Tipo"));
+                GridView vista = Host.Vista(form);
+                CollectionAssert.AreEqual(new[] { "FACTURA A", "NOTA DE CREDITO A", "FACTURA B" }, Host.Columna(vista, "Tipo"));
                 Assert.AreEqual("Numero", vista.Columns["NnmeroDesde"].Caption);
                 Assert.IsFalse(vista.Columns["CAE"].Visible);
 

@@ -46,6 +46,20 @@ namespace Busqueda_Avanzada.Tests
             return form;
         }
 
+        public static DevExpress.XtraGrid.Views.Grid.GridView Vista(Form1 form)
+        {
+            return Field<DevExpress.XtraGrid.Views.Grid.GridView>(form, "gridView1");
+        }
+
+        /// <summary>The values of a field in the rows the grid shows, in order.</summary>
+        public static string[] Columna(DevExpress.XtraGrid.Views.Grid.GridView vista, string campo)
+        {
+            var valores = new List<string>();
+            for (int i = 0; i < vista.RowCount; i++)
+                valores.Add(Convert.ToString(vista.GetRowCellValue(i, vista.Columns[campo])));
+            return valores.ToArray();
+        }
+
         public static void Pump()
         {
             for (int i = 0; i < 5; i++) Application.DoEvents();
