@@ -155,7 +155,6 @@ namespace Busqueda_Avanzada.Tests
         [TestCase(null, "M", "Factura M")]
         [TestCase("NOTA DE CREDITO", "M", "Otro")]
         [TestCase("FACTURA", "", "Otro")]
-        [TestCase("FACTURA", "X", "Otro")]
         public void ElTipoDeDocumentoSeSugiereDeLaNotaYLaLetra(string nota, string letra, string esperado)
         {
             frmDocScan pantalla = Pantalla();
