@@ -566,7 +566,7 @@ LANGUAGE sql STABLE AS $$
     ORDER BY d.nombre;
 $$;
 
--- Stores (or replaces) a downloaded dispatch. Returns 0, or -2 when NroDespacho is empty.
+-- Stores (or replaces) a downloaded dispatch. Returns 0.
 CREATE OR REPLACE FUNCTION sp_InsertarDespachoDescargado(NroDespacho text,
         FechaOficializacion timestamp DEFAULT NULL, BaseImponible numeric DEFAULT NULL,
         CantidadBultos numeric DEFAULT NULL, CotizacionPagos numeric DEFAULT NULL,
@@ -586,9 +586,6 @@ CREATE OR REPLACE FUNCTION sp_InsertarDespachoDescargado(NroDespacho text,
 RETURNS int LANGUAGE plpgsql AS $$
 #variable_conflict use_variable
 BEGIN
-    IF coalesce(trim(NroDespacho), '') = '' THEN
-        RETURN -2;
-    END IF;
     DELETE FROM despachos_descargados d WHERE d.nrodespacho = NroDespacho;
     INSERT INTO despachos_descargados (nrodespacho, fechaoficializacion, baseimponible,
         cantidadbultos, cotizacionpagos, montoflete, montofob, pesoguia, canal, codigoaduana,
@@ -609,7 +606,7 @@ END;
 $$;
 
 -- Stores (or replaces) a PostMaria cover sheet; the C# sends every parameter (NULL for none).
--- Returns 0, or -2 when NroDespacho is empty.
+-- Returns 0.
 CREATE OR REPLACE FUNCTION sp_InsertDespachoPostMariaDescargado(IdentificadorPropio text,
         CotizacionPagos double precision, CondicionVenta text, CodigoPaisOrigenDestino text,
         MedioTransporte text, MontoFOB double precision, MontoFOBTotDol double precision,
@@ -634,9 +631,6 @@ CREATE OR REPLACE FUNCTION sp_InsertDespachoPostMariaDescargado(IdentificadorPro
 RETURNS int LANGUAGE plpgsql AS $$
 #variable_conflict use_variable
 BEGIN
-    IF coalesce(trim(NroDespacho), '') = '' THEN
-        RETURN -2;
-    END IF;
     DELETE FROM caratulas_postmaria c WHERE c.nrodespacho = NroDespacho;
     INSERT INTO caratulas_postmaria (nrodespacho, identificadorpropio, cotizacionpagos,
         condicionventa, codigopaisorigendestino, mediotransporte, montofob, montofobtotdol,

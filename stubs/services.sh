@@ -53,7 +53,7 @@ busqueda_start_web() {
     busqueda_https_setup
     if [ -f "$BUSQUEDA_RUN/web.pid" ]; then kill "$(cat "$BUSQUEDA_RUN/web.pid")" 2>/dev/null || true; sleep 0.5; fi
     nohup dotnet "$BUSQUEDA_ROOT/stubs/WebServicesStandIn/bin/Release/net10.0/WebServicesStandIn.dll" "$WEB_DATA" \
-        --cert "$BUSQUEDA_WEB_PFX" >"$BUSQUEDA_RUN/web.log" 2>&1 &
+        --cert "$BUSQUEDA_WEB_PFX" --sessions "$BUSQUEDA_RUN/web-sessions.txt" >"$BUSQUEDA_RUN/web.log" 2>&1 &
     echo $! >"$BUSQUEDA_RUN/web.pid"
     for _ in $(seq 50); do (exec 3<>/dev/tcp/127.0.0.1/443) 2>/dev/null && break; sleep 0.2; done
 }

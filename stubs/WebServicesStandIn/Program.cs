@@ -3,9 +3,10 @@
 // DespachoUtils. One Kestrel server answers for every host name: routes are matched by path only,
 // and https-setup.sh points the host names at 127.0.0.1 and makes the certificate.
 //
-// Usage: dotnet run -- data.json [--port N] [--cert server.pfx]
+// Usage: dotnet run -- data.json [--port N] [--cert server.pfx] [--sessions FILE]
 //   --port  defaults to 443; --cert is a .pfx without password (without it, Kestrel's default
-//   development certificate is used).
+//   development certificate is used); --sessions keeps the tokens handed out in FILE, so that a
+//   token the program keeps (the S4 token, for 25 hours) stays valid after a restart.
 //
 // Data file (JSON). Property names are matched without regard to case. The records under
 // carpetas, importadores, comprobantesAfip[].comprobantes, despachos and caratulasPostMaria are
@@ -52,22 +53,30 @@ using System.Security.Cryptography;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 
-string? dataPath = null, certPath = null;
+string? dataPath = null, certPath = null, sessionsPath = null;
 int port = 443;
 for (int i = 0; i < args.Length; i++)
 {
     if (args[i] == "--port") port = int.Parse(args[++i]);
     else if (args[i] == "--cert") certPath = args[++i];
+    else if (args[i] == "--sessions") sessionsPath = args[++i];
     else dataPath = args[i];
 }
 if (dataPath == null)
 {
-    Console.Error.WriteLine("usage: WebServicesStandIn data.json [--port N] [--cert server.pfx]");
+    Console.Error.WriteLine("usage: WebServicesStandIn data.json [--port N] [--cert server.pfx] [--sessions FILE]");
     return 2;
 }
 
 JsonNode data = JsonNode.Parse(File.ReadAllText(dataPath))!;
 var sessions = new ConcurrentDictionary<string, Session>();
+// Lines "token service UserName" written by earlier runs; a user no longer in the data file is left out.
+if (sessionsPath != null && File.Exists(sessionsPath))
+    foreach (var parts in File.ReadLines(sessionsPath).Select(l => l.Split(' ', 3)).Where(p => p.Length == 3))
+    {
+        var user = List(data, "usuarios").FirstOrDefault(u => Str(u, "UserName") == parts[2]);
+        if (user != null) sessions[parts[0]] = new Session(parts[1], user);
+    }
 
 var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = Array.Empty<string>() });
 builder.WebHost.ConfigureKestrel(k => k.Listen(IPAddress.Loopback, port, l =>
@@ -236,6 +245,8 @@ string NewToken(string service, JsonNode user)
 {
     string token = Convert.ToHexString(RandomNumberGenerator.GetBytes(24)).ToLowerInvariant();
     sessions[token] = new Session(service, user);
+    if (sessionsPath != null)
+        lock (sessions) File.AppendAllText(sessionsPath, $"{token} {service} {Str(user, "UserName")}\n");
     return token;
 }
 

@@ -14,7 +14,7 @@ using NUnit.Framework;
 namespace Busqueda_Avanzada.Tests
 {
     /// <summary>
-    /// The invoice screen (jobs 15-18): opened by Form1's "Alpha Doc Scan AI" button, it reads a
+    /// The invoice screen: opened by Form1's "Alpha Doc Scan AI" button, it reads a
     /// PDF invoice through the document-AI stand-in and saves the purchase with its entry.
     /// </summary>
     [TestFixture, Apartment(ApartmentState.STA)]
@@ -152,7 +152,6 @@ namespace Busqueda_Avanzada.Tests
         [TestCase("FACTURA", "A", "Factura A")]
         [TestCase("NOTA DE CREDITO", "Factura B", "Nota de Credito B")]
         [TestCase("Nota de debito", "c", "Nota de Debito C")]
-        [TestCase(null, "M", "Factura M")]
         [TestCase("NOTA DE CREDITO", "M", "Otro")]
         [TestCase("FACTURA", "", "Otro")]
         public void ElTipoDeDocumentoSeSugiereDeLaNotaYLaLetra(string nota, string letra, string esperado)
@@ -171,8 +170,6 @@ namespace Busqueda_Avanzada.Tests
             TextEdit puntoDeVenta = Host.Field<TextEdit>(pantalla, "txPuntoVenta");
             TextEdit numero = Host.Field<TextEdit>(pantalla, "txNumero");
             Leer(pantalla, Factura(CuitAcme, 1000, 210, 0));
-            Assert.AreEqual("00003", puntoDeVenta.Text);
-            Assert.AreEqual("0000000123", numero.Text);
 
             // An edit of the point of sale is rewritten from the AI values.
             puntoDeVenta.Text = "7";

@@ -9,7 +9,7 @@ using NUnit.Framework;
 
 namespace Busqueda_Avanzada.Tests
 {
-    /// <summary>The lists read from the local database (jobs 1-5, 8, 10, 11, 14) through the SQL Server stand-in.</summary>
+    /// <summary>The lists read from the local database through the SQL Server stand-in.</summary>
     [TestFixture, Apartment(ApartmentState.STA)]
     public class ListasTests
     {

@@ -9,7 +9,10 @@ using NUnit.Framework;
 
 namespace Busqueda_Avanzada.Tests
 {
-    /// <summary>The jobs that call the web services (6, 7, 9, 12), against the web services stand-in.</summary>
+    /// <summary>
+    /// The lists and imports that call the web services (S4 folders and importers, AFIP purchase
+    /// vouchers, customs dispatches and PostMaria cover sheets), against the web services stand-in.
+    /// </summary>
     [TestFixture, Apartment(ApartmentState.STA)]
     public class WebTests
     {
@@ -221,20 +224,6 @@ namespace Busqueda_Avanzada.Tests
                 Assert.AreEqual("51", Convert.ToString(vista.GetRowCellValue(0, vista.Columns["idAgente"])));
             }
             Assert.AreEqual("1", Db.Scalar("SELECT count(*) FROM afipscrap_comprobantes WHERE cuitconsulta = " + Cuit));
-        }
-
-        [Test]
-        public void LasAltasDeDespachoDevuelvenCeroOElCodigoNegativoDelProcedimiento()
-        {
-            Host.Write("Entidad=despachos", "Empresa=1");
-            var despacho = new Alpha.Utilidades.General.Entidades.Despacho.UtilidadesDespacho { NroDespacho = "24001IC04000010A", IdentificadorPropio = "IM-60" };
-            Assert.AreEqual(0, INFO_DESPACHOSDA.InsertarDespachoDescargado(despacho, "AlphaContable"));
-            despacho.NroDespacho = " ";
-            Assert.AreEqual(-2, INFO_DESPACHOSDA.InsertarDespachoDescargado(despacho, "AlphaContable"));
-            var caratula = new DTO_Caratula { NroDespacho = "24001IC04000010A", FechaOficializacion = new DateTime(2024, 6, 1) };
-            Assert.AreEqual(0, INFO_DESPACHOSDA.InsertarDespachoPostMariaDescargado(caratula, "AlphaContable"));
-            caratula.NroDespacho = "";
-            Assert.AreEqual(-2, INFO_DESPACHOSDA.InsertarDespachoPostMariaDescargado(caratula, "AlphaContable"));
         }
     }
 }
