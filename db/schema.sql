@@ -566,23 +566,24 @@ LANGUAGE sql STABLE AS $$
     ORDER BY d.nombre;
 $$;
 
--- Stores (or replaces) a downloaded dispatch. Returns 0.
+-- Stores (or replaces) a downloaded dispatch; the C# sends every parameter (NULL for none).
+-- Returns 0.
 CREATE OR REPLACE FUNCTION sp_InsertarDespachoDescargado(NroDespacho text,
-        FechaOficializacion timestamp DEFAULT NULL, BaseImponible numeric DEFAULT NULL,
-        CantidadBultos numeric DEFAULT NULL, CotizacionPagos numeric DEFAULT NULL,
-        MontoFlete numeric DEFAULT NULL, MontoFOB numeric DEFAULT NULL,
-        PesoGuia numeric DEFAULT NULL, Canal text DEFAULT NULL, CodigoAduana text DEFAULT NULL,
-        CodigoAduanaOrigenDestino text DEFAULT NULL, CodigoDeposito text DEFAULT NULL,
-        CompradorVendedor text DEFAULT NULL, CondicionVenta text DEFAULT NULL,
-        CuitDespachante text DEFAULT NULL, CuitImpoExpo text DEFAULT NULL,
-        CuitTransportista text DEFAULT NULL, Destinacion text DEFAULT NULL,
-        DivisaFlete text DEFAULT NULL, DivisaFOB text DEFAULT NULL,
-        DivisaSeguro text DEFAULT NULL, DocumentoTransporte text DEFAULT NULL,
-        IdentificadorPropio text DEFAULT NULL, MatriculaMedioTransporte text DEFAULT NULL,
-        MedioTransporte text DEFAULT NULL, NombreImpoExpo text DEFAULT NULL,
-        NroGuia text DEFAULT NULL, NroReferenciaInterna text DEFAULT NULL,
-        MontoSeguro numeric DEFAULT NULL, Transporte text DEFAULT NULL,
-        FechaLlegadaTransporte text DEFAULT NULL, FechaAppBusquedaAvanzada timestamp DEFAULT NULL)
+        FechaOficializacion timestamp, BaseImponible numeric,
+        CantidadBultos numeric, CotizacionPagos numeric,
+        MontoFlete numeric, MontoFOB numeric,
+        PesoGuia numeric, Canal text, CodigoAduana text,
+        CodigoAduanaOrigenDestino text, CodigoDeposito text,
+        CompradorVendedor text, CondicionVenta text,
+        CuitDespachante text, CuitImpoExpo text,
+        CuitTransportista text, Destinacion text,
+        DivisaFlete text, DivisaFOB text,
+        DivisaSeguro text, DocumentoTransporte text,
+        IdentificadorPropio text, MatriculaMedioTransporte text,
+        MedioTransporte text, NombreImpoExpo text,
+        NroGuia text, NroReferenciaInterna text,
+        MontoSeguro numeric, Transporte text,
+        FechaLlegadaTransporte text, FechaAppBusquedaAvanzada timestamp)
 RETURNS int LANGUAGE plpgsql AS $$
 #variable_conflict use_variable
 BEGIN

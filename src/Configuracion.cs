@@ -26,7 +26,7 @@ namespace Busqueda_Avanzada
 
 		public static string ConnectionString {
 			get {
-				string rs = Registro.GetSetting("Sistema_Contable","Busqueda","CS","");
+				string rs = Registro.GetSetting("Sistema_Contable","Busqueda","CS",null);
 				// A registry value always wins over the configuration file, and it is read again
 				// on every access, so registry changes apply without a restart.
 				if(rs != null) {
@@ -60,7 +60,7 @@ namespace Busqueda_Avanzada
             {
                 // Uses the same registry key as ConnectionString, so a registry value makes both
                 // properties return the same string.
-                string rs = Registro.GetSetting("Sistema_Contable", "Busqueda", "CS", "");
+                string rs = Registro.GetSetting("Sistema_Contable", "Busqueda", "CS", null);
                 if (rs != null)
                 {
                     _connectionStringHisto = rs; 

@@ -509,13 +509,13 @@ namespace Busqueda_Avanzada
         #region Detectar las teclas Enter y Escape
 
         /// <summary>
-        /// Return is caught at form level whatever control has focus, including the find panel and
-        /// the filter row. Enter there therefore also selects and ends the application. The key is
-        /// still passed to base afterwards.
+        /// Return is caught at form level whatever control has focus, including the find panel.
+        /// Enter there therefore also selects and ends the application; in the filter row it only
+        /// applies the filter. The key is still passed to base afterwards.
         /// </summary>
         protected override bool ProcessCmdKey(ref System.Windows.Forms.Message msg, System.Windows.Forms.Keys keyData)
         {
-            if (keyData == (Keys.Return))
+            if (keyData == (Keys.Return) && gridView1.FocusedRowHandle != DevExpress.XtraGrid.GridControl.AutoFilterRowHandle)
             {
                 Seleccionar();
             }
@@ -962,22 +962,22 @@ namespace Busqueda_Avanzada
                 {
                     using (HttpWebResponse errorResponse = (HttpWebResponse)webEx.Response)
                     {
-                        Console.WriteLine("Error HTTP: {errorResponse.StatusCode}");
+                        Console.WriteLine($"Error HTTP: {errorResponse.StatusCode}");
                         using (StreamReader reader = new StreamReader(errorResponse.GetResponseStream()))
                         {
                             string errorText = reader.ReadToEnd();
-                            Console.WriteLine("Detalles del error: {errorText}");
+                            Console.WriteLine($"Detalles del error: {errorText}");
                         }
                     }
                 }
                 else
                 {
-                    Console.WriteLine("Error: {ex.Message}");
+                    Console.WriteLine($"Error: {webEx.Message}");
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                Console.WriteLine("Ocurrió un error inesperado: {ex.Message}");
+                Console.WriteLine($"Ocurrió un error inesperado: {ex.Message}");
             }
 
             return dtoCaratula;
@@ -1574,7 +1574,7 @@ namespace Busqueda_Avanzada
                 }
 
                 Alpha.Utilidades.General.Entidades.Despacho.UtilidadesDespacho myDespacho = Alpha.Utilidades.General.DespachoUtils.ObtenerDespacho("24001IC04149409U");
-                System.Diagnostics.Debug.Print(myDespacho.NroDespacho);
+                System.Diagnostics.Debug.Print(myDespacho?.NroDespacho);
 
                 List<Alpha.Utilidades.General.Entidades.Despacho.UtilidadesDespacho> result;
 

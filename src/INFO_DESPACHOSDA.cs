@@ -204,39 +204,38 @@ namespace Busqueda_Avanzada
                         // Allows 300 seconds because the insert procedures do more work than the
                         // list queries.
                         cmd.CommandTimeout = 300;
-                        // Unlike the other insert, these values are passed without DBNull
-                        // substitution. If AddWithValue gets a null reference, the parameter is
-                        // sent without a value and the procedure reports a missing argument.
+                        // A null value goes as DBNull.Value, as in the other insert; AddWithValue
+                        // with null would send no value and the procedure would reject the call.
                         cmd.Parameters.AddWithValue("@NroDespacho",despacho.NroDespacho);
-                        cmd.Parameters.AddWithValue("@FechaOficializacion", despacho.FechaOficializacion);
-                        cmd.Parameters.AddWithValue("@BaseImponible", despacho.BaseImponible);
-                        cmd.Parameters.AddWithValue("@CantidadBultos", despacho.CantidadBultos);
-                        cmd.Parameters.AddWithValue("@CotizacionPagos", despacho.CotizacionPagos);
-                        cmd.Parameters.AddWithValue("@MontoFlete", despacho.MontoFlete);
-                        cmd.Parameters.AddWithValue("@MontoFOB", despacho.MontoFOB);
-                        cmd.Parameters.AddWithValue("@PesoGuia", despacho.PesoGuia);
-                        cmd.Parameters.AddWithValue("@Canal", despacho.Canal);
-                        cmd.Parameters.AddWithValue("@CodigoAduana", despacho.CodigoAduana);
-                        cmd.Parameters.AddWithValue("@CodigoAduanaOrigenDestino", despacho.CodigoAduanaOrigenDestino);
-                        cmd.Parameters.AddWithValue("@CodigoDeposito", despacho.CodigoDeposito);
-                        cmd.Parameters.AddWithValue("@CompradorVendedor", despacho.CompradorVendedor);
-                        cmd.Parameters.AddWithValue("@CondicionVenta", despacho.CondicionVenta);
-                        cmd.Parameters.AddWithValue("@CuitDespachante", despacho.CuitDespachante);
-                        cmd.Parameters.AddWithValue("@CuitImpoExpo", despacho.CuitImpoExpo);
-                        cmd.Parameters.AddWithValue("@CuitTransportista", despacho.CuitTransportista);
-                        cmd.Parameters.AddWithValue("@Destinacion", despacho.Destinacion);
-                        cmd.Parameters.AddWithValue("@DivisaFlete", despacho.DivisaFlete);
-                        cmd.Parameters.AddWithValue("@DivisaFOB", despacho.DivisaFOB);
-                        cmd.Parameters.AddWithValue("@DivisaSeguro", despacho.DivisaSeguro);
-                        cmd.Parameters.AddWithValue("@DocumentoTransporte", despacho.DocumentoTransporte);
-                        cmd.Parameters.AddWithValue("@IdentificadorPropio", despacho.IdentificadorPropio);
-                        cmd.Parameters.AddWithValue("@MatriculaMedioTransporte", despacho.MatriculaMedioTransporte);
-                        cmd.Parameters.AddWithValue("@MedioTransporte", despacho.MedioTransporte);
-                        cmd.Parameters.AddWithValue("@NombreImpoExpo", despacho.NombreImpoExpo);
-                        cmd.Parameters.AddWithValue("@NroGuia", despacho.NroGuia);
-                        cmd.Parameters.AddWithValue("@NroReferenciaInterna", despacho.NroReferenciaInterna);
-                        cmd.Parameters.AddWithValue("@MontoSeguro", despacho.MontoSeguro);
-                        cmd.Parameters.AddWithValue("@Transporte", despacho.Transporte);
+                        cmd.Parameters.AddWithValue("@FechaOficializacion", (object)despacho.FechaOficializacion ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@BaseImponible", (object)despacho.BaseImponible ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@CantidadBultos", (object)despacho.CantidadBultos ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@CotizacionPagos", (object)despacho.CotizacionPagos ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@MontoFlete", (object)despacho.MontoFlete ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@MontoFOB", (object)despacho.MontoFOB ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@PesoGuia", (object)despacho.PesoGuia ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@Canal", (object)despacho.Canal ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@CodigoAduana", (object)despacho.CodigoAduana ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@CodigoAduanaOrigenDestino", (object)despacho.CodigoAduanaOrigenDestino ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@CodigoDeposito", (object)despacho.CodigoDeposito ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@CompradorVendedor", (object)despacho.CompradorVendedor ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@CondicionVenta", (object)despacho.CondicionVenta ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@CuitDespachante", (object)despacho.CuitDespachante ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@CuitImpoExpo", (object)despacho.CuitImpoExpo ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@CuitTransportista", (object)despacho.CuitTransportista ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@Destinacion", (object)despacho.Destinacion ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@DivisaFlete", (object)despacho.DivisaFlete ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@DivisaFOB", (object)despacho.DivisaFOB ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@DivisaSeguro", (object)despacho.DivisaSeguro ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@DocumentoTransporte", (object)despacho.DocumentoTransporte ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@IdentificadorPropio", (object)despacho.IdentificadorPropio ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@MatriculaMedioTransporte", (object)despacho.MatriculaMedioTransporte ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@MedioTransporte", (object)despacho.MedioTransporte ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@NombreImpoExpo", (object)despacho.NombreImpoExpo ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@NroGuia", (object)despacho.NroGuia ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@NroReferenciaInterna", (object)despacho.NroReferenciaInterna ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@MontoSeguro", (object)despacho.MontoSeguro ?? System.DBNull.Value);
+                        cmd.Parameters.AddWithValue("@Transporte", (object)despacho.Transporte ?? System.DBNull.Value);
                         // Sent as text rather than as a DateTime. Its format follows the current
                         // culture of the machine, so the procedure must be able to parse that
                         // format.

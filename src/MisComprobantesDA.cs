@@ -290,9 +290,7 @@ namespace Busqueda_Avanzada
                         // loaders.
                         command.CommandTimeout = 90;
 
-                        // The parameter is named @Esta_Empresa here, while the list loaders send
-                        // @IdEmpresa to the same procedure.
-                        command.Parameters.AddWithValue("@Esta_Empresa", Id_Empresa);
+                        command.Parameters.AddWithValue("@IdEmpresa", Id_Empresa);
                         
                         // Fill works on the connection that is already open, and the using block
                         // disposes of it afterwards.

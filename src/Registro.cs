@@ -10,8 +10,8 @@ namespace Busqueda_Avanzada
       RegistryKey currentUserKey = Registry.CurrentUser;
       // CreateSubKey builds any missing part of the path, so the first save succeeds; values live
       // under the current user.
-      RegistryKey MyReg = currentUserKey.CreateSubKey("Software\\VB and VBA Program Settings\\" + appName + "\\" + section);
-      MyReg.SetValue(key, setting);
+      using (RegistryKey MyReg = currentUserKey.CreateSubKey("Software\\VB and VBA Program Settings\\" + appName + "\\" + section))
+        MyReg.SetValue(key, setting);
     }
 
     public static String GetSetting(String appName, String section, String key, String sDefault)
@@ -22,7 +22,8 @@ namespace Busqueda_Avanzada
       String sValue = sDefault;
       // OpenSubKey returns null when the section was never saved, so sDefault is returned.
       if (MyReg != null)
-        sValue = (String)MyReg.GetValue(key, sDefault);
+        using (MyReg)
+          sValue = (String)MyReg.GetValue(key, sDefault);
       return sValue;
     }
   }

@@ -522,12 +522,11 @@ namespace Busqueda_Avanzada
 
         private void BtnExportar_Click(object sender, EventArgs e)
         {
-            var folderDialog = new SaveFileDialog
+            using (var folderDialog = new SaveFileDialog
             {
                 Filter = "Excel (*.xlsx)|*.xlsx|PDF (*.pdf)|*.pdf",
                 FileName = "Comprobantes_" + DateTime.Now.ToString("yyyyMMdd")
-            };
-
+            })
             if (folderDialog.ShowDialog() == DialogResult.OK)
             {
                 // FilterIndex is 1-based and follows the order of Filter: 1 is Excel and anything

@@ -107,8 +107,11 @@ namespace Busqueda_Avanzada
             {
                 rKey.SetValue("Database", "AlphaContable");
             }
+            if (rKey != null) rKey.Close();
 
             ReportDocument Reporte = new CrystalDecisions.CrystalReports.Engine.ReportDocument();
+            // The report is closed and released with the window.
+            this.FormClosed += (s, a) => { Reporte.Close(); Reporte.Dispose(); };
             // The report must be loaded before the logon and parameters are applied, since they
             // act on the loaded document.
             Reporte.Load(paramLocal.filename);

@@ -70,6 +70,8 @@ namespace Busqueda_Avanzada
             BuildSidebar();
             BuildContent();
             BuildChatBar();
+            // Docked last, so the content fills only what the top bar, sidebar and chat bar leave.
+            pnlContent.BringToFront();
             ActivateTab(btnTabResults, pnlResults);
         }
 
@@ -342,11 +344,11 @@ namespace Busqueda_Avanzada
             grid.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
             grid.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
             grid.RowCount = 3;
-            // Row heights are fixed in pixels: 200 for general data and parties, 160 for items,
-            // 200 for totals and confidence. Cards that need more height get clipped.
-            grid.RowStyles.Add(new RowStyle(SizeType.Absolute, 200));
+            // Row heights are fixed in pixels: 240 for general data and parties, 160 for items,
+            // 240 for totals and confidence, so five field rows or the confidence chips fit.
+            grid.RowStyles.Add(new RowStyle(SizeType.Absolute, 240));
             grid.RowStyles.Add(new RowStyle(SizeType.Absolute, 160));
-            grid.RowStyles.Add(new RowStyle(SizeType.Absolute, 200));
+            grid.RowStyles.Add(new RowStyle(SizeType.Absolute, 240));
 
             grid.Controls.Add(BuildCard("Datos generales", BuildGeneralFields()), 0, 0);
             grid.Controls.Add(BuildCard("Partes involucradas", BuildPartiesFields()), 1, 0);
@@ -487,8 +489,8 @@ namespace Busqueda_Avanzada
                     // Skips painting when the width rounds to zero. A gradient brush built from
                     // two equal points cannot be created.
                     if (w < 1) return;
-                    var lgb = new LinearGradientBrush(new Point(0,0), new Point(w,0), C_ACCENT, C_ACCENT2);
-                    e.Graphics.FillRectangle(lgb, 0, 0, w, ((Panel)s).Height);
+                    using (var lgb = new LinearGradientBrush(new Point(0,0), new Point(w,0), C_ACCENT, C_ACCENT2))
+                        e.Graphics.FillRectangle(lgb, 0, 0, w, ((Panel)s).Height);
                 };
                 p.Controls.Add(bar);
                 y += 18;
@@ -802,13 +804,14 @@ namespace Busqueda_Avanzada
             // last selected name.
             if (MessageBox.Show("Limpiar todos los documentos?", "Confirmar",
                 MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
-                flpFiles.Controls.Clear();
+                // Disposing a card removes it from the list and releases its labels too.
+                while (flpFiles.Controls.Count > 0) flpFiles.Controls[0].Dispose();
         }
 
         // ─── Drop zone ────────────────────────────────────────────────────────
         void DropZone_Click(object sender, EventArgs e)
         {
-            var dlg = new OpenFileDialog { Filter = "Documentos (*.pdf;)|*.pdf;", Multiselect = true };
+            using (var dlg = new OpenFileDialog { Filter = "Documentos (*.pdf;)|*.pdf;", Multiselect = true })
             if (dlg.ShowDialog() == DialogResult.OK)
                 foreach (var f in dlg.FileNames)
                     AddFileItem(System.IO.Path.GetFileName(f),
@@ -825,13 +828,14 @@ namespace Busqueda_Avanzada
 
         void DropZone_DragDrop(object sender, DragEventArgs e)
         {
-            // Drops that carry no file list give null and add nothing.
+            // Drops that carry no file list give null and add nothing; dropped folders are skipped.
             var files = e.Data.GetData(DataFormats.FileDrop) as string[];
             if (files != null)
                 foreach (var f in files)
-                    AddFileItem(System.IO.Path.GetFileName(f),
-                        (new System.IO.FileInfo(f).Length / 1024).ToString() + " KB  |  recien subido",
-                        "wait", false);
+                    if (System.IO.File.Exists(f))
+                        AddFileItem(System.IO.Path.GetFileName(f),
+                            (new System.IO.FileInfo(f).Length / 1024).ToString() + " KB  |  recien subido",
+                            "wait", false);
         }
 
         // ─── Chat ─────────────────────────────────────────────────────────────
@@ -876,9 +880,10 @@ namespace Busqueda_Avanzada
             if (string.IsNullOrEmpty(txtChat.Text) || txtChat.ForeColor == C_MUTED) return;
             MessageBox.Show("Pregunta enviada a la IA:\n\n\"" + txtChat.Text + "\"\n\n(Conecta tu API key en AiService.cs para respuesta real.)",
                 "AlphaDocScan AI", MessageBoxButtons.OK, MessageBoxIcon.Information);
-            // Puts the placeholder back after sending, without needing a focus change.
-            txtChat.Text = "Preguntale algo a la IA sobre el documento...";
-            txtChat.ForeColor = C_MUTED;
+            // Empties the box after sending; the placeholder comes back only when the box is no
+            // longer the active control, so the next question can be typed straight away.
+            txtChat.Text = "";
+            if (ActiveControl != txtChat) Chat_Leave(txtChat, EventArgs.Empty);
         }
 
         // ─── Helpers ──────────────────────────────────────────────────────────

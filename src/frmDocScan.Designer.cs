@@ -98,7 +98,7 @@ namespace Busqueda_Avanzada
             // 
             this.labelControl1.Appearance.Font = new System.Drawing.Font("Tahoma", 11.25F);
             this.labelControl1.AutoSizeMode = DevExpress.XtraEditors.LabelAutoSizeMode.Horizontal;
-            this.labelControl1.Location = new System.Drawing.Point(868, 70);
+            this.labelControl1.Location = new System.Drawing.Point(728, 70);
             this.labelControl1.Name = "labelControl1";
             this.labelControl1.Size = new System.Drawing.Size(134, 18);
             this.labelControl1.TabIndex = 1;

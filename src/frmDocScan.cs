@@ -313,10 +313,14 @@ namespace Busqueda_Avanzada
                     {
                         // Only the first page (index 0) is rendered, at 2000×2500 pixels and 300
                         // dpi, with annotations.
-                        var bmp = pdf.Render(0, 2000, 2500, 300, 300, PdfiumViewer.PdfRenderFlags.Annotations);
-                        // The rendered image is copied into a new Bitmap before the PdfDocument is
-                        // disposed by the using block.
-                        imagenOriginal = new Bitmap(bmp);
+                        using (var bmp = pdf.Render(0, 2000, 2500, 300, 300, PdfiumViewer.PdfRenderFlags.Annotations))
+                        {
+                            // The rendered image is copied into a new Bitmap, which replaces and
+                            // releases the previous page, before the render and the PdfDocument
+                            // are disposed by the using blocks.
+                            imagenOriginal?.Dispose();
+                            imagenOriginal = new Bitmap(bmp);
+                        }
                     }
                 }
                 else
@@ -389,8 +393,8 @@ namespace Busqueda_Avanzada
                     DatosAccesoWeb oDatWeb = CargarDatosAccesoWeb(Convert.ToInt16(pEmpresaSeleccionada));
                     paramsLogin oParametrosLogin = new paramsLogin()
                     {
-                        UserName = "usuario@correo.example",
-                        Password = "<PASSWORD>"
+                        UserName = oDatWeb.UserName,
+                        Password = oDatWeb.Password
                     };
                     string sToken = ObtenerTokenApiADV(oParametrosLogin);
                     
@@ -432,6 +436,9 @@ namespace Busqueda_Avanzada
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                lblEstado.Text = ex.Message;
+                lblEstado.ForeColor = Color.Red;
+                return;
             }
             finally
             {
@@ -530,6 +537,7 @@ namespace Busqueda_Avanzada
                 // The digest is 32 bytes, written as 64 lowercase hex characters, which forms the
                 // cache file name.
                 byte[] hash = sha.ComputeHash(stream);
+                sha.Dispose();
 
                 StringBuilder sb = new StringBuilder();
 
@@ -1112,6 +1120,8 @@ namespace Busqueda_Avanzada
 
                 frm.Controls.Add(txt);
                 frm.ShowDialog();
+                frm.Dispose();
+                txt.Font.Dispose();
             }
             catch (Exception ex)
             {

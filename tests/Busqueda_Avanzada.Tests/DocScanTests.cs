@@ -20,7 +20,7 @@ namespace Busqueda_Avanzada.Tests
     [TestFixture, Apartment(ApartmentState.STA)]
     public class DocScanTests
     {
-        const string Datos = "{ \"usuarios\": [ { \"UserName\": \"usuario@correo.example\", \"Password\": \"<PASSWORD>\" } ] }";
+        const string Datos = "{ \"usuarios\": [ { \"UserName\": \"compras.acme\", \"Password\": \"clave-acme\" } ] }";
         const string CuitAcme = "30712345678";
         readonly List<Form> abiertos = new List<Form>();
         readonly List<string> pdfs = new List<string>();
@@ -49,7 +49,9 @@ namespace Busqueda_Avanzada.Tests
                       INSERT INTO agentes (id_rol, nombre, documento_numero) VALUES
                         (5, 'ACME INSUMOS SRL', '30-71234567-8'),
                         (5, 'OTRO PROVEEDOR SA', '30-70000000-1'),
-                        (2, 'UN CLIENTE SA', '30-79999999-1');");
+                        (2, 'UN CLIENTE SA', '30-79999999-1');
+                      -- The document-AI login takes the company's own web access data.
+                      INSERT INTO datosaccesoweb (id_empresa, username, password) VALUES (1, 'compras.acme', 'clave-acme');");
             Host.Write("Entidad=proveedores", "Empresa=1");
             Dialogs.Start();
         }

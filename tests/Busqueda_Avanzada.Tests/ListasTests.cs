@@ -28,12 +28,22 @@ namespace Busqueda_Avanzada.Tests
             Db.Exec("INSERT INTO agentes (generadorid, id_rol, nombre, ciudad, documento_numero) VALUES " +
                     "(11, 2, 'Ferreteria Lopez', 'Rosario', '20-11111111-2'), (12, 2, 'Panaderia Sur', 'Cordoba', '30-22222222-3'), " +
                     "(13, 5, 'Proveedor Norte', 'Salta', '30-33333333-4')");
-            Host.Write("Entidad=clientes", "Empresa=1");
+            Host.Write("Entidad=clientes", "Empresa=1", "Autofiltro=True");
             using (Form1 form = Host.Open())
             {
                 GridView vista = Host.Vista(form);
                 CollectionAssert.AreEquivalent(new[] { "Ferreteria Lopez", "Panaderia Sur" }, Host.Columna(vista, "Nombre"));
                 Assert.IsFalse(vista.Columns["Generadorid"].Visible);
+
+                // Enter in the filter row applies the filter and picks nothing.
+                TextBox filtro = (TextBox)Grilla(form).Controls.Find("FilterNombre", true).Single();
+                filtro.Select();
+                filtro.Text = "lopez";
+                Usuario.Enter(form);
+                Assert.AreEqual("", Host.Read("Key"));
+                CollectionAssert.AreEqual(new[] { "Ferreteria Lopez" }, Host.Columna(vista, "Nombre"));
+                filtro.Text = "";
+                Usuario.ClickCelda(Grilla(form), "colNombre", 0);
 
                 Usuario.Buscar(Grilla(form), "panad");
                 Assert.AreEqual(1, vista.RowCount);
@@ -162,6 +172,7 @@ namespace Busqueda_Avanzada.Tests
         public void ComprasAfipColoreaLosTiposEImportaElComprobanteDelGlifo()
         {
             CargarComprasAfip();
+            Assert.AreEqual(3, MisComprobantesDA.getDatosComprasAFIPDT(1).Rows.Count);
             Host.Write("Entidad=comprasafip", "Empresa=1");
             using (Form1 form = Host.Open())
             {
@@ -204,7 +215,9 @@ namespace Busqueda_Avanzada.Tests
                 Form reporte = Application.OpenForms.OfType<frmCrystalReporte>().Single();
                 Host.Pump();
                 string texto = reporte.Controls.Find("ReportText", true).Single().Text;
+                var documento = (CrystalDecisions.CrystalReports.Engine.ReportDocument)Host.Field<CrystalDecisions.Windows.Forms.CrystalReportViewer>(reporte, "crystalReportViewer1").ReportSource;
                 reporte.Close();
+                Assert.IsFalse(documento.IsLoaded);
                 StringAssert.Contains("Ver_FC_A_ARCA.rpt", texto);
                 StringAssert.Contains("@N_AsientoGlobal", texto);
                 StringAssert.Contains("61", texto);

@@ -1,6 +1,7 @@
 using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Views.Grid;
+using Microsoft.Win32;
 using NUnit.Framework;
 
 namespace Busqueda_Avanzada.Tests
@@ -23,6 +24,16 @@ namespace Busqueda_Avanzada.Tests
                 Assert.IsTrue(form.Visible);
                 Assert.AreEqual("Ninguna", Host.Field<Label>(form, "lblEntidad").Text);
             }
+        }
+
+        [Test]
+        public void SinCSEnElRegistroLasConexionesSalenDelArchivoDeConfiguracion()
+        {
+            Host.Write("Entidad=Ninguna");
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\VB and VBA Program Settings\Sistema_Contable\Busqueda", true))
+                key.DeleteValue("CS");
+            StringAssert.Contains("Data Source=127.0.0.1,14330", Configuracion.ConnectionString);
+            StringAssert.Contains("Data Source=127.0.0.1,14330", Configuracion.ConnectionStringHisto);
         }
 
         [Test]

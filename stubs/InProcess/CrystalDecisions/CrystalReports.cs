@@ -15,6 +15,7 @@ namespace CrystalDecisions.CrystalReports.Engine
         internal readonly List<KeyValuePair<string, object>> Parameters = new List<KeyValuePair<string, object>>();
 
         public string FileName { get; private set; }
+        public bool IsLoaded { get { return FileName != null; } }
         internal string LogonUser { get; private set; }
 
         public void Load(string filename)
@@ -42,6 +43,12 @@ namespace CrystalDecisions.CrystalReports.Engine
             foreach (var p in Parameters)
                 text.AppendLine("  " + p.Key + " = " + p.Value);
             return text.ToString();
+        }
+
+        /// <summary>Unloads the report file.</summary>
+        public void Close()
+        {
+            FileName = null;
         }
 
         public void Dispose() { }

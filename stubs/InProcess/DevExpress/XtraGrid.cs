@@ -3,11 +3,11 @@
 // MainView and a filter panel. The view (GridView) binds the DataSource (a DataTable or a list)
 // with one column per field named "col" + field name, filters the rows (find panel, filter row,
 // ActiveFilter "[Field] = 'value'" criteria, which the filter panel can turn off or clear) and
-// answers row handles, which are the indexes of the rows the filters leave. Cell clicks raise
-// GridControl.Click with the focused cell moved there first, RowCellStyle colours the cells,
-// button-editor columns show their glyph, memo columns wrap, ExportToXls/ExportToXlsx write the
-// visible columns and rows with NPOI and ExportToPdf writes them as text lines. Only the members
-// the program uses.
+// answers row handles, which are the indexes of the rows the filters leave (AutoFilterRowHandle
+// while a filter row box has focus). Cell clicks raise GridControl.Click with the focused cell
+// moved there first, RowCellStyle colours the cells, button-editor columns show their glyph, memo
+// columns wrap, ExportToXls/ExportToXlsx write the visible columns and rows with NPOI and
+// ExportToPdf writes them as text lines. Only the members the program uses.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,6 +42,7 @@ namespace DevExpress.XtraGrid
     public class GridControl : UserControl, ISupportInitialize
     {
         public const int InvalidRowHandle = int.MinValue;
+        public const int AutoFilterRowHandle = -2147483646;
 
         internal readonly DataGridView Grid;
         readonly Panel findPanel, filterRow, filterPanel;
@@ -88,11 +89,13 @@ namespace DevExpress.XtraGrid
             Controls.Add(findPanel);
 
             findText.TextChanged += (s, e) => View?.SetFindText(findText.Text);
-            Grid.CurrentCellChanged += (s, e) =>
+            EventHandler focusFromGrid = (s, e) =>
             {
                 if (!syncing && View != null && Grid.CurrentCell != null)
                     View.FocusFromGrid(Grid.CurrentCell.RowIndex, Grid.Columns[Grid.CurrentCell.ColumnIndex].Tag as GridColumn);
             };
+            Grid.CurrentCellChanged += focusFromGrid;
+            Grid.Enter += focusFromGrid;
             Grid.MouseClick += (s, e) => { if (e.Button == MouseButtons.Left) OnClick(EventArgs.Empty); };
             Grid.KeyDown += (s, e) => ProcessGridKey?.Invoke(this, e);
             Grid.ColumnWidthChanged += (s, e) => { LayoutFilterRow(); FitRowHeights(); };
@@ -165,6 +168,7 @@ namespace DevExpress.XtraGrid
                     var box = new TextBox { Name = "Filter" + c.FieldName, Text = v.GetAutoFilterText(c) };
                     var column = c;
                     box.TextChanged += (s, e) => View?.SetAutoFilter(column, box.Text);
+                    box.Enter += (s, e) => View?.FocusFromGrid(AutoFilterRowHandle, column);
                     filterBoxes[c] = box;
                     filterRow.Controls.Add(box);
                 }
@@ -735,9 +739,11 @@ namespace DevExpress.XtraGrid.Views.Base
             set { focusedColumn = value; Shown?.SyncFocus(); }
         }
 
-        /// <summary>The cell's value (hidden columns included); null for a null column.</summary>
+        /// <summary>The cell's value (hidden columns included); null for a null column. In the filter row, the column's filter text or null.</summary>
         public object GetRowCellValue(int rowHandle, GridColumn column)
         {
+            if (rowHandle == GridControl.AutoFilterRowHandle)
+                return column != null && autoFilter.TryGetValue(column, out var text) && text != "" ? text : null;
             if (column == null || rowHandle < 0 || rowHandle >= rows.Count) return null;
             var p = props.Find(column.FieldName, false);
             return p == null ? null : p.GetValue(rows[rowHandle]);
@@ -791,7 +797,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
         internal void FocusFromGrid(int rowHandle, GridColumn column)
         {
-            if (rowHandle >= 0 && rowHandle < rows.Count) focusedRow = rowHandle;
+            if (rowHandle == GridControl.AutoFilterRowHandle || rowHandle >= 0 && rowHandle < rows.Count) focusedRow = rowHandle;
             if (column != null) focusedColumn = column;
         }
 
@@ -806,6 +812,7 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             object focused = focusedRow >= 0 && focusedRow < rows.Count ? rows[focusedRow] : null;
             rows = source.Where(Passes).ToList();
+            if (focusedRow == GridControl.AutoFilterRowHandle) return;
             int index = focused == null ? -1 : rows.IndexOf(focused);
             focusedRow = rows.Count == 0 ? GridControl.InvalidRowHandle : Math.Max(0, index);
         }
