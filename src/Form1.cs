@@ -392,6 +392,8 @@ namespace Busqueda_Avanzada
         /// </summary>
         private void Seleccionar()
         {
+            // The filter row holds filter text, not a row: nothing is picked while it has focus.
+            if (gridView1.FocusedRowHandle == DevExpress.XtraGrid.GridControl.AutoFilterRowHandle) return;
             // This "0" is what gets saved when the grid has no rows.
             var Key = "0";
             if (gridView1.RowCount != 0)
@@ -509,13 +511,13 @@ namespace Busqueda_Avanzada
         #region Detectar las teclas Enter y Escape
 
         /// <summary>
-        /// Return is caught at form level whatever control has focus, including the find panel.
-        /// Enter there therefore also selects and ends the application; in the filter row it only
-        /// applies the filter. The key is still passed to base afterwards.
+        /// Return is caught at form level whatever control has focus, including the find panel and
+        /// the filter row. Enter in the find panel therefore also selects and ends the application;
+        /// in the filter row Seleccionar picks nothing. The key is still passed to base afterwards.
         /// </summary>
         protected override bool ProcessCmdKey(ref System.Windows.Forms.Message msg, System.Windows.Forms.Keys keyData)
         {
-            if (keyData == (Keys.Return) && gridView1.FocusedRowHandle != DevExpress.XtraGrid.GridControl.AutoFilterRowHandle)
+            if (keyData == (Keys.Return))
             {
                 Seleccionar();
             }

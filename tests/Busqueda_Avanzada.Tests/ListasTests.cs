@@ -35,11 +35,12 @@ namespace Busqueda_Avanzada.Tests
                 CollectionAssert.AreEquivalent(new[] { "Ferreteria Lopez", "Panaderia Sur" }, Host.Columna(vista, "Nombre"));
                 Assert.IsFalse(vista.Columns["Generadorid"].Visible);
 
-                // Enter in the filter row applies the filter and picks nothing.
+                // Enter in the filter row applies the filter; neither it nor Aceptar picks the filter row.
                 TextBox filtro = (TextBox)Grilla(form).Controls.Find("FilterNombre", true).Single();
                 filtro.Select();
                 filtro.Text = "lopez";
                 Usuario.Enter(form);
+                Host.Field<DevExpress.XtraEditors.SimpleButton>(form, "cmdAceptar").PerformClick();
                 Assert.AreEqual("", Host.Read("Key"));
                 CollectionAssert.AreEqual(new[] { "Ferreteria Lopez" }, Host.Columna(vista, "Nombre"));
                 filtro.Text = "";
