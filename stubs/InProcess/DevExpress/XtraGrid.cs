@@ -739,7 +739,10 @@ namespace DevExpress.XtraGrid.Views.Base
             set { focusedColumn = value; Shown?.SyncFocus(); }
         }
 
-        /// <summary>The cell's value (hidden columns included); null for a null column. In the filter row, the column's filter text or null.</summary>
+        /// <summary>
+        /// The cell's value (hidden columns included); null for a null column. In the filter row, the
+        /// column's filter text or null.
+        /// </summary>
         public object GetRowCellValue(int rowHandle, GridColumn column)
         {
             if (rowHandle == GridControl.AutoFilterRowHandle)
